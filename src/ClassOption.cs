@@ -7,7 +7,14 @@ public enum PlayerClass
     Wanderer,
     Mage,
     Fighter,
-    Ranger
+    Ranger,
+    None,
+    Clancy,
+    Jukas,
+    Phil,
+    Freddie,
+    Carington,
+    Mork
 }
 
 /// <summary>

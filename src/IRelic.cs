@@ -1,0 +1,6 @@
+/// <summary>
+/// A relic the player holds.
+/// </summary>
+public interface IRelic
+{
+}
