@@ -61,7 +61,8 @@ public class GameManager : MonoBehaviour
         }
     }
     public void EndRun() {
-
+        gamePaused = true;
+        inBattle = false;
     }
 
     public void PauseBattle() {

@@ -72,8 +72,8 @@ public class UIManager : MonoBehaviour
         IntroScreen.SetActive(false);
         
         
-        // Every case but Battle starts the main theme, so battle music is left to whatever started
-        // the fight.
+        // Results plays the game over theme and every other case but Battle the main theme, so
+        // battle music is left to whatever started the fight.
         switch (selectedScreen)
         {
             case "MainMenu":
@@ -105,7 +105,7 @@ public class UIManager : MonoBehaviour
                 RelicStoreScreen.SetActive(true);
                 break;
             case "Results":
-                AudioManager.instance.PlayBossTheme();
+                AudioManager.instance.PlayGameOverTheme();
                 ResultsManager.instance.DisplayResults();
                 RunRewardDisplay.SetActive(true);
                 RunResultsScreen.SetActive(true);
