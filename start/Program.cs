@@ -72,13 +72,21 @@ public static class Program
     }
 
     /// <summary>
+    /// The UIManager fields of the shown screens and overlays.
+    /// </summary>
+    public static string Screens()
+    {
+        var screens = typeof(UIManager).GetFields().Where(f => (f.GetValue(UIManager.instance) as GameObject)?.activeInHierarchy == true);
+        return string.Join(" ", screens.Select(f => f.Name));
+    }
+
+    /// <summary>
     /// The shown screens, the theme that plays, the sounds played since the last report, then
     /// every shown label, image and animator.
     /// </summary>
     private static void Report()
     {
-        var screens = typeof(UIManager).GetFields().Where(f => (f.GetValue(UIManager.instance) as GameObject)?.activeInHierarchy == true);
-        Console.WriteLine("screens: " + string.Join(" ", screens.Select(f => f.Name)));
+        Console.WriteLine("screens: " + Screens());
         var audio = AudioManager.instance;
         var themes = new[] { audio.mainTheme, audio.bossTheme, audio.gameOverTheme };
         Console.WriteLine("music: " + string.Join(" ", themes.Where(t => t.isPlaying).Select(t => t.name).DefaultIfEmpty("none")));

@@ -21,8 +21,8 @@ namespace UnityEngine.SceneManagement
         }
 
         public static readonly List<GameObject> objects = new List<GameObject>();
-        public static double time;
-        public static int frameCount;
+        private static double time;
+        private static int frameCount;
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
 
         /// <summary>

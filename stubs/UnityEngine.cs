@@ -9,7 +9,10 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
+    // Equals stays by reference; only == and != treat a destroyed object as null.
+#pragma warning disable CS0660, CS0661
     public class Object
+#pragma warning restore CS0660, CS0661
     {
         private string _name;
         internal bool destroyed;
@@ -62,16 +65,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b)
         {
             return !(a == b);
-        }
-
-        public override bool Equals(object other)
-        {
-            return other is Object o ? this == o : other == null && this == null;
-        }
-
-        public override int GetHashCode()
-        {
-            return base.GetHashCode();
         }
     }
 
