@@ -12,7 +12,7 @@ namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
-        public class Coroutine
+        internal class Coroutine
         {
             public MonoBehaviour owner;
             public IEnumerator routine;
