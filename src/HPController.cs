@@ -40,12 +40,13 @@ public class HPController : MonoBehaviour
         // Barrier chops damage in half, if active.
         if (character.BarrierActive) totalDamage = Mathf.FloorToInt(totalDamage/2);
 
+        bool wasAlive = currentHP > 0;
         currentHP = currentHP - totalDamage;
         // HP is clamped at zero and the character is killed once, at the hit that crosses zero or
         // below.
         if (currentHP <= 0){
             currentHP = 0;
-            character.KillCharacter();
+            if (wasAlive) character.KillCharacter();
         }
         character.currentHPDisplay.text = currentHP.ToString();
     }

@@ -22,6 +22,7 @@ public class RuleTests : GameTest
         hp.HealDamage(50);
         Assert.Equal(20, hp.currentHP);
         hp.TakeDamage(100);
+        hp.TakeDamage(5);
         Assert.Equal((0, 1), (hp.currentHP, GameManager.instance.MonstersDefeated));
         Assert.Equal("AdventureScreen", Program.Screens());
     }
