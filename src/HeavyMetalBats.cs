@@ -227,7 +227,7 @@ public class HeavyMetalBats : MonoBehaviour, IEnemy, ICharacter
             case EnemyType.HeavyMetalBats:
                 // Below half HP, Random.Range(1, 4) yields 1 to 3, so a one in three chance to
                 // attack, otherwise defend.
-                if ((float)((float)hpController.currentHP / (float)hpController.maxHP) < .5f) //If the health is lower than half of max health, mostly defend
+                if ((float)hpController.currentHP / hpController.maxHP < .5f) //If the health is lower than half of max health, mostly defend
                 {
                     if(Random.Range(1, 4) == 1)
                     {
