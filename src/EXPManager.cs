@@ -51,9 +51,7 @@ public class EXPManager : MonoBehaviour
         AudioManager.instance.click.Play();
         // The balance is checked before anything is spent, so it cannot drop below zero on this
         // path.
-        var hasPoints = GameManager.instance.ExpBalance >= 10;
-
-        if(hasPoints)
+        if(GameManager.instance.ExpBalance >= 10)
         {
             PlayerController.instance.hpController.InitHP(PlayerController.instance.hpController.maxHP + 2);
             GameManager.instance.ExpBalance -= 10;
